@@ -129,10 +129,8 @@ namespace Valbetec.Pattern
                 }
                 else
                 {
-                    // Each dot adds at least two characters ("3-"), so fewer than 10 characters
-                    // means fewer than five dots. On a 4x4 grid, tags 10 to 16 add three
-                    // characters, so four dots such as "10-11-12-13-" already pass this check.
-                    if (password.Length < 10) tbStatus.Text = "Connect at least 5 dots";
+                    // Each dot adds its tag and a '-', so the stroke has one piece per dot.
+                    if (password.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries).Length < 5) tbStatus.Text = "Connect at least 5 dots";
                     else
                     {
                         // The first valid stroke is stored and the user is asked to repeat it. The
@@ -172,12 +170,11 @@ namespace Valbetec.Pattern
                     }
                 }
 
-                // This runs for every outcome, including after close(). reset() clears password,
-                // which wipes the pattern that was just confirmed before a Closed handler could
-                // read it later.
+                // Once the overlay has closed the stroke is not reset, so Password keeps the
+                // pattern; Layout() starts the next Show from an empty stroke.
                 timer.Stop();
                 // reset() sets finish to false, and the next line sets it back to true.
-                reset();
+                if (popup.IsOpen) reset();
                 finish = true;
             }
         }
@@ -295,11 +292,13 @@ namespace Valbetec.Pattern
 
         /// <summary>
         /// Builds the tree: a gray host grid, then a two-row layout grid with a 250-pixel info
-        /// panel on top and the matrix x matrix dot grid below. The elements are rebuilt on every
-        /// Show.
+        /// panel on top and the matrix x matrix dot grid below. The elements are rebuilt, and the
+        /// stroke cleared, on every Show.
         /// </summary>
         private Grid Layout()
         {
+            password = "";
+            previous = "";
             layout = new Grid();
             layoutBackground = new Grid();
 
@@ -482,9 +481,9 @@ namespace Valbetec.Pattern
                 check = true;
                 if (previous != border.Tag.ToString())
                 {
-                    // Checking with a trailing '-' keeps "1-" from matching inside "11-" on a 4x4
-                    // grid. Each dot can appear only once in a pattern.
-                    if (!password.Contains(border.Tag.ToString() + "-"))
+                    // Checking with a '-' on both sides keeps "1-" from matching inside "11-" on a
+                    // 4x4 grid. Each dot can appear only once in a pattern.
+                    if (!("-" + password).Contains("-" + border.Tag.ToString() + "-"))
                     {
                         previous = border.Tag.ToString();
                         password += previous + "-";
