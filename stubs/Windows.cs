@@ -31,12 +31,6 @@ namespace System.Windows
         {
             values[dp] = value;
         }
-
-        public object GetValue(DependencyProperty dp)
-        {
-            object value;
-            return values.TryGetValue(dp, out value) ? value : null;
-        }
     }
 
     public class UIElement : DependencyObject
