@@ -104,8 +104,8 @@ namespace Valbetec.Pattern
             this.OuterBorderBackgroundClicked = new SolidColorBrush(Color.FromArgb(80, 255, 255, 255));
             this.OuterBorderBrushClicked = new SolidColorBrush(Color.FromArgb(255, 82, 255, 47));
 
-            // The timer starts here, before anything has been drawn. The first tick sees check ==
-            // true and does nothing, apart from not stopping the timer.
+            // The timer starts here, before anything has been drawn. A tick with no dot pending
+            // stops it; each dot starts it again.
             timer = new DispatcherTimer();
             timer.Tick += Timer_Tick;
             timer.Interval = new TimeSpan(0, 0, 1);
@@ -177,6 +177,7 @@ namespace Valbetec.Pattern
                 if (popup.IsOpen) reset();
                 finish = true;
             }
+            else timer.Stop();
         }
         public override void OnApplyTemplate()
         {
@@ -200,6 +201,8 @@ namespace Valbetec.Pattern
             PhoneApplicationPage PhonePage = (PhoneApplicationPage)RootVisual.Content;
 
             comparePasswords = false;
+            // A first stroke left by a set-pattern run closed with Back is dropped.
+            passwordCompare1 = "";
 
             if (popup == null) popup = new Popup();
 
@@ -207,7 +210,8 @@ namespace Valbetec.Pattern
             {
                 SystemTray.IsVisible = false;
                 // A new Popup is always created here, so the one made just above is dropped.
-                // Calling Show again replaces the visible popup.
+                // Calling Show again closes the visible popup and replaces it.
+                popup.IsOpen = false;
                 popup = new Popup();
 
                 // Layout() must run before tbInfo is set because it creates tbInfo.
@@ -230,8 +234,9 @@ namespace Valbetec.Pattern
                     if (PhonePage.ApplicationBar.IsVisible == true)
                         PhonePage.ApplicationBar.IsVisible = false;
 
-                // Each call to Show adds another handler, while close() removes only one, so
-                // showing the dialog repeatedly stacks handlers.
+                // Removed first so that showing the dialog again keeps one handler, which close()
+                // removes.
+                PhonePage.BackKeyPress -= new EventHandler<CancelEventArgs>(PatternLockDialog_BackKeyPress);
                 PhonePage.BackKeyPress += new EventHandler<CancelEventArgs>(PatternLockDialog_BackKeyPress);
             }
         }
@@ -249,6 +254,7 @@ namespace Valbetec.Pattern
             if (popup != null && Application.Current.RootVisual != null)
             {
                 SystemTray.IsVisible = false;
+                popup.IsOpen = false;
                 popup = new Popup();
 
                 popupGrid = Layout();
@@ -268,6 +274,7 @@ namespace Valbetec.Pattern
                     if (PhonePage.ApplicationBar.IsVisible == true)
                         PhonePage.ApplicationBar.IsVisible = false;
 
+                PhonePage.BackKeyPress -= new EventHandler<CancelEventArgs>(PatternLockDialog_BackKeyPress);
                 PhonePage.BackKeyPress += new EventHandler<CancelEventArgs>(PatternLockDialog_BackKeyPress);
             }
         }
@@ -275,9 +282,14 @@ namespace Valbetec.Pattern
         private void PatternLockDialog_BackKeyPress(object sender, CancelEventArgs e)
         {
             // Back is always cancelled while the overlay is up. Only in set-pattern mode does it
-            // close the dialog, so an unlock cannot be skipped.
+            // close the dialog, so an unlock cannot be skipped, and it drops a stroke still being
+            // drawn, so no pattern is set.
             e.Cancel = true;
-            if (!comparePasswords) close();
+            if (!comparePasswords)
+            {
+                password = "";
+                close();
+            }
         }
         /// <summary>
         /// The system tray and application bar hidden by Show are not restored here.
@@ -442,9 +454,8 @@ namespace Valbetec.Pattern
                     allOuterBorders[position].BorderThickness = new Thickness(4);
                     allOuterBorders[position].BorderBrush = OuterBorderBrush;
 
-                    // This adds another MouseEnter handler on every reset, so after n resets one
-                    // entry runs border_MouseEnter n+1 times. Repeated runs are harmless only
-                    // because of the previous and Contains checks.
+                    // Removed first so that each dot keeps the one handler that Layout() added.
+                    allOuterBorders[position].MouseEnter -= new MouseEventHandler(border_MouseEnter);
                     allOuterBorders[position].MouseEnter += new MouseEventHandler(border_MouseEnter);
 
                     allInnerBorders[position].CornerRadius = new CornerRadius(15);

@@ -141,13 +141,22 @@ namespace Valbetec.Pattern.Tests
             Assert.Equal(1, closedCount);
             Assert.Equal("", setDialog.Password);
 
+            // Back in the middle of a stroke drops it, so no pattern is set.
+            setDialog.Show();
+            Dot("1").RaiseMouseEnter();
+            Dot("2").RaiseMouseEnter();
+            Assert.True(page.PressBackKey());
+            DispatcherTimer.LetTimePass(TimeSpan.FromSeconds(1));
+            Assert.Equal(2, closedCount);
+            Assert.Equal("", setDialog.Password);
+
             PatternLockDialog unlockDialog = NewDialog(PatternLockMatrix.Three);
             unlockDialog.Show("1-2-3-6-9-");
             Popup unlockOverlay = Overlay();
 
             Assert.True(page.PressBackKey());
             Assert.True(unlockOverlay.IsOpen);
-            Assert.Equal(1, closedCount);
+            Assert.Equal(2, closedCount);
         }
 
         [Fact]
