@@ -1,7 +1,6 @@
 // Stand-in for the Windows Phone 8 SDK (Silverlight's System.Windows.dll): the application, the
 // element base classes and the value types that PatternLockDialog calls. No layout, no drawing.
 using System;
-using System.Collections.Generic;
 
 namespace System.Windows
 {
@@ -25,11 +24,9 @@ namespace System.Windows
 
     public class DependencyObject
     {
-        Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
-
+        // Grid.Row and Grid.Column are for layout, which the stand-in does not do.
         public void SetValue(DependencyProperty dp, object value)
         {
-            values[dp] = value;
         }
     }
 
@@ -59,51 +56,31 @@ namespace System.Windows
         }
     }
 
+    // Margins, corners and row heights are for layout and drawing, which the stand-in does not
+    // do, so their lengths are not kept.
     public struct Thickness
     {
         public Thickness(double uniformLength)
-            : this(uniformLength, uniformLength, uniformLength, uniformLength)
         {
         }
 
         public Thickness(double left, double top, double right, double bottom)
         {
-            Left = left;
-            Top = top;
-            Right = right;
-            Bottom = bottom;
         }
-
-        public double Left { get; set; }
-        public double Top { get; set; }
-        public double Right { get; set; }
-        public double Bottom { get; set; }
     }
 
     public struct CornerRadius
     {
         public CornerRadius(double uniformRadius)
         {
-            TopLeft = uniformRadius;
-            TopRight = uniformRadius;
-            BottomRight = uniformRadius;
-            BottomLeft = uniformRadius;
         }
-
-        public double TopLeft { get; set; }
-        public double TopRight { get; set; }
-        public double BottomRight { get; set; }
-        public double BottomLeft { get; set; }
     }
 
     public struct GridLength
     {
         public GridLength(double pixels)
         {
-            Value = pixels;
         }
-
-        public double Value { get; private set; }
     }
 
     public struct FontWeight
