@@ -316,12 +316,12 @@ namespace Valbetec.Pattern
 
             layoutBackground.Background = new SolidColorBrush(Colors.Gray);
 
-            RowDefinition patternRow = new RowDefinition();
-            patternRow.Height = new GridLength(250);
+            RowDefinition infoRow = new RowDefinition();
+            infoRow.Height = new GridLength(250);
 
 
             RowDefinition contentRow = new RowDefinition();
-            layout.RowDefinitions.Add(patternRow);
+            layout.RowDefinitions.Add(infoRow);
             layout.RowDefinitions.Add(contentRow);
 
             layout.Background = new SolidColorBrush(Colors.Gray);
