@@ -55,7 +55,6 @@ namespace Valbetec.Pattern
         SolidColorBrush innerBorderBackgroundClick;
         SolidColorBrush innerBorderBrushClick;
         ImageBrush imageBrush;
-        Image image;
 
         BitmapImage background;
         public BitmapImage BackgroundImage { get { return background; } set { background = value; } }
@@ -412,10 +411,8 @@ namespace Valbetec.Pattern
             // stays gray.
             if (BackgroundImage != null)
             {
-                image = new Image();
                 imageBrush = new ImageBrush();
-                image.Source = BackgroundImage;
-                imageBrush.ImageSource = image.Source;
+                imageBrush.ImageSource = BackgroundImage;
                 imageBrush.Stretch = Stretch.UniformToFill;
                 layout.Background = imageBrush;
             }

@@ -72,11 +72,6 @@ namespace System.Windows.Controls
         public FontWeight FontWeight { get; set; }
         public TextWrapping TextWrapping { get; set; }
     }
-
-    public class Image : FrameworkElement
-    {
-        public ImageSource Source { get; set; }
-    }
 }
 
 namespace System.Windows.Controls.Primitives
