@@ -435,18 +435,17 @@ namespace Valbetec.Pattern
         /// </summary>
         private void reset()
         {
-            int position = 0, column = 0, row = 0;
+            int position = 0;
             for (int i = 0; i < matrix; i++)
             {
-                column = 0;
                 for (int j = 0; j < matrix; j++)
                 {
                     allOuterBorders[position].CornerRadius = new CornerRadius(borderSize / 2);
                     allOuterBorders[position].Height = borderSize;
                     allOuterBorders[position].Width = borderSize;
                     allOuterBorders[position].Tag = position + 1;
-                    allOuterBorders[position].SetValue(Grid.RowProperty, row);
-                    allOuterBorders[position].SetValue(Grid.ColumnProperty, column);
+                    allOuterBorders[position].SetValue(Grid.RowProperty, i);
+                    allOuterBorders[position].SetValue(Grid.ColumnProperty, j);
                     allOuterBorders[position].Background = OuterBorderBackground;
                     allOuterBorders[position].BorderThickness = new Thickness(4);
                     allOuterBorders[position].BorderBrush = OuterBorderBrush;
@@ -465,9 +464,7 @@ namespace Valbetec.Pattern
                     allInnerBorders[position].Margin = new Thickness(10);
 
                     position++;
-                    column++;
                 }
-                row++;
             }
 
             password = "";
